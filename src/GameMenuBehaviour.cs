@@ -1,5 +1,4 @@
 using UnityEngine;
-using NorvitiaInternetWrapper;
 
 public class GameMenuBehaviour : NorvitiaPanel
 {

@@ -299,6 +299,9 @@ public class SceneMain : MonoBehaviour
             TheStartupBehaviour.ShowTutorialMessage();
         }
 
+        // The saved tileset is loaded after the first-launch setup; its first load also loads the board.
+        LoadTileset(Globals.TheOptions.Tileset);
+
         ProcessNotifications();
 
         Destroy(TransformPanelFps.gameObject);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Norvitia;
-using NorvitiaAds;
 using UnityEngine;
 #pragma warning disable 168 // variable declared but not used.
 #pragma warning disable 219 // variable assigned but not used.

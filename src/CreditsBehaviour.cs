@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// The credits panel. Its text is the "credits" string of the current language.
+/// </summary>
+public class CreditsBehaviour : NorvitiaPanel
+{
+    public tk2dTextMesh LabelText;
+
+    public override Transform GetPanelTransform() { return SceneMain.Instance.TransformPanelRightCredits; }
+    public override PANEL_TYPE GetPanelType() { return PANEL_TYPE.MAIN; }
+
+    public override void OnShow()
+    {
+        LabelText.text = Globals.TextManager.GetText("credits", "");
+        LabelText.maxChars = LabelText.text.Length;
+        LabelText.Commit();
+    }
+}

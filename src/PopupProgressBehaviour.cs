@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The progress popup's component; the download notices use PopupMessageBehaviour.
+/// </summary>
+public class PopupProgressBehaviour : MonoBehaviour
+{
+}

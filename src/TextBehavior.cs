@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the text of Key in the current language on the text mesh of its object, and follows
+/// language changes through Globals.ListLocalizeText.
+/// </summary>
+public class TextBehavior : MonoBehaviour
+{
+    public string Key = string.Empty;
+
+    void Awake()
+    {
+        Globals.ListLocalizeText.Add(this);
+        SetLocalizedText();
+    }
+
+    void OnDestroy()
+    {
+        Globals.ListLocalizeText.Remove(this);
+    }
+
+    public void SetLocalizedText()
+    {
+        tk2dTextMesh textMesh = GetComponent<tk2dTextMesh>();
+        if (textMesh != null && Globals.TextManager != null)
+        {
+            textMesh.text = Globals.TextManager.GetText(Key, Key);
+            textMesh.maxChars = textMesh.text.Length;
+            textMesh.Commit();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.Screen; the host sets the size.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width = 1024;
+        public static int height = 768;
+        public static bool fullScreen = false;
+
+        public static Resolution[] resolutions
+        {
+            get { return new Resolution[] { new Resolution { width = 1024, height = 768 }, new Resolution { width = width, height = height } }; }
+        }
+
+        public static void SetResolution(int newWidth, int newHeight, bool full)
+        {
+            width = newWidth;
+            height = newHeight;
+            fullScreen = full;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.SystemInfo; the host may set the values.
+namespace UnityEngine
+{
+    public static class SystemInfo
+    {
+        public static string operatingSystem = "Linux (stand-in)";
+        public static string deviceModel = "Stand-in device";
+        public static DeviceType deviceType = DeviceType.Desktop;
+        public static int maxTextureSize = 2048;
+        public static int systemMemorySize = 2048;
+    }
+}
