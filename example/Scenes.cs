@@ -85,6 +85,8 @@ public static class Scenes
         Fill(sceneMain);
         sceneMain.SpriteBlackBackground.gameObject.SetActive(false);
         sceneMain.GoButtonPuzzleMenu.SetActive(false);
+        sceneMain.TextBehaviourUpsellBanner.Key = "upsell";
+        sceneMain.TextBehaviourUpsellBanner.transform.parent = sceneMain.TransformPanelUpsell;
         Tutorial tutorial = sceneMain.TheTutorial;
         tutorial.GoTutorialMessage.SetActive(false);
         tutorial.GoTutorialUndoMessage.SetActive(false);
@@ -182,6 +184,22 @@ public static class Scenes
             if (field.Name.StartsWith("Current") || field.Name.StartsWith("Ask") || field.Name.StartsWith("Last") || field.Name.StartsWith("Loading"))
                 continue;
             field.SetValue(c, Child(c.transform, field.Name, type));
+        }
+        // A label or sprite goes under the object of its message or panel, LabelWaiting under
+        // PanelWaiting, LabelTutorialMessageShadow under GoTutorialMessage.
+        foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Component part = field.GetValue(c) as Component;
+            string key = field.Name.StartsWith("Label") ? field.Name.Substring(5) : field.Name.StartsWith("Sprite") ? field.Name.Substring(6) : null;
+            if (part == null || key == null)
+                continue;
+            key = key.EndsWith("Shadow") ? key.Substring(0, key.Length - 6) : key;
+            foreach (string holder in new string[] { "Go" + key, "Panel" + key })
+            {
+                FieldInfo holderField = c.GetType().GetField(holder);
+                if (holderField != null && holderField.GetValue(c) is GameObject)
+                    part.transform.parent = ((GameObject)holderField.GetValue(c)).transform;
+            }
         }
     }
 }

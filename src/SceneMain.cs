@@ -1292,9 +1292,24 @@ public class SceneMain : MonoBehaviour
         UpdateResize();
     }
 
+    private int lastScreenWidth = Screen.width;
+    private int lastScreenHeight = Screen.height;
+    private bool wasFullScreen = Screen.fullScreen;
+
     private void UpdateResize()
     {
-
+        // A full-screen switch settles first; any other change of size lays the screen out again.
+        if (Screen.fullScreen != wasFullScreen)
+        {
+            wasFullScreen = Screen.fullScreen;
+            StartCoroutine(ThreadWaitFullscreen());
+        }
+        else if (Screen.width != lastScreenWidth || Screen.height != lastScreenHeight)
+        {
+            ResizedWindow();
+        }
+        lastScreenWidth = Screen.width;
+        lastScreenHeight = Screen.height;
     }
 
     private IEnumerator ThreadWaitFullscreen()

@@ -4,6 +4,7 @@ using UnityEngine;
 /// Shows the text of Key in the current language on the text mesh of its object, and follows
 /// language changes through Globals.ListLocalizeText.
 /// </summary>
+[RequireComponent(typeof(tk2dTextMesh))]
 public class TextBehavior : MonoBehaviour
 {
     public string Key = string.Empty;

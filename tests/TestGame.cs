@@ -50,6 +50,8 @@ public static class TestGame
         }
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Engine.DataPath = data;
+        // Requests go to a closed port on this machine unless a test serves them.
+        WWW.ServerOverride = "http://127.0.0.1:9";
         Logs = new List<string>();
         Engine.LogHandler = (condition, stack, type) => Logs.Add(type + ": " + condition);
         return data;
@@ -82,6 +84,31 @@ public static class TestGame
     public static SceneMain Main
     {
         get { return SceneMain.Instance; }
+    }
+
+    /// <summary>Plays the current board's free matching pairs by taps, up to count pairs.</summary>
+    public static void PlayPairs(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Norvitia.Tile[] pair = Main.TheBoard.FindFreePair();
+            if (pair == null)
+                return;
+            Tap(pair[0]);
+            Tap(pair[1]);
+            Host.Run("wait 0.3");
+        }
+    }
+
+    public static void Tap(Component c)
+    {
+        Vector3 p = Main.CameraGame.WorldToScreenPoint(c.transform.position);
+        Host.Run(FormattableString.Invariant($"tap {p.x} {p.y}"));
+    }
+
+    public static bool Logged(string text)
+    {
+        return Logs.Any(l => l.Contains(text));
     }
 
     public static void NoExceptions()

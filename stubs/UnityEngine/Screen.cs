@@ -7,10 +7,7 @@ namespace UnityEngine
         public static int height = 768;
         public static bool fullScreen = false;
 
-        public static Resolution[] resolutions
-        {
-            get { return new Resolution[] { new Resolution { width = 1024, height = 768 }, new Resolution { width = width, height = height } }; }
-        }
+        public static Resolution[] resolutions = { new Resolution { width = 800, height = 600 }, new Resolution { width = 1024, height = 768 }, new Resolution { width = 1920, height = 1080 } };
 
         public static void SetResolution(int newWidth, int newHeight, bool full)
         {
