@@ -115,6 +115,7 @@ public class ShellTests
         Start();
         Restart();
         Main.TextBehaviourUpsellBanner.Key = "LANGUAGENAME";
+        Main.TransformPanelUpsell.gameObject.SetActive(true);
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1", "press TheOptionsBehaviour ButtonLanguage");
         Assert.True(Main.TheMessageBoxBehaviour.IsActive);
         Run("press TheMessageBoxBehaviour ButtonConfirm");
