@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Norvitia;
 using UnityEngine;
 using Xunit;
 
@@ -46,5 +48,79 @@ public class RuleTests
 
         texts.ReplaceOnAll("Tap", "Click");
         Assert.StartsWith("Click Play", texts.GetText("tutorial touch"));
+    }
+
+    private static Tile At(List<Tile> tiles, int x, int y, int z)
+    {
+        Tile t = new GameObject("t").AddComponent<Tile>();
+        t.X = x;
+        t.Y = y;
+        t.Z = z;
+        tiles.Add(t);
+        return t;
+    }
+
+    [Fact]
+    public void ATileIsFreeWithNothingOnItAndOneSideOpen()
+    {
+        List<Tile> tiles = new List<Tile>();
+        Tile left = At(tiles, 0, 0, 0), middle = At(tiles, 2, 0, 0), right = At(tiles, 4, 0, 0);
+        Tile below = At(tiles, 2, 2, 0);
+        Assert.True(Board.IsFree(left, tiles));
+        Assert.False(Board.IsFree(middle, tiles));
+        Assert.True(Board.IsFree(below, tiles));
+        right.IsRemoved = true;
+        Assert.True(Board.IsFree(middle, tiles));
+        Tile top = At(tiles, 1, 1, 1);
+        Assert.False(Board.IsFree(left, tiles));
+        Assert.False(Board.IsFree(below, tiles));
+        Assert.True(Board.IsFree(top, tiles));
+    }
+
+    [Fact]
+    public void FlowersMatchFlowersAndSeasonsMatchSeasons()
+    {
+        Assert.Equal(Board.MatchGroup(34, 42), Board.MatchGroup(37, 42));
+        Assert.Equal(Board.MatchGroup(38, 42), Board.MatchGroup(41, 42));
+        Assert.NotEqual(Board.MatchGroup(37, 42), Board.MatchGroup(38, 42));
+        Assert.NotEqual(Board.MatchGroup(5, 42), Board.MatchGroup(6, 42));
+        Assert.NotEqual(Board.MatchGroup(26, 35), Board.MatchGroup(27, 35));
+        Assert.Equal(Board.MatchGroup(27, 35), Board.MatchGroup(30, 35));
+    }
+
+    [Fact]
+    public void ADealCanAlwaysBeFinished()
+    {
+        for (int seed = 1; seed <= 20; seed++)
+        {
+            Random.seed = seed;
+            List<Tile> tiles = new List<Tile>();
+            int[,] layers = { { 6, 4 }, { 4, 3 }, { 2, 1 } };
+            for (int z = 0; z < 3; z++)
+                for (int col = 0; col < layers[z, 0]; col++)
+                    for (int row = 0; row < layers[z, 1]; row++)
+                        At(tiles, col * 2 + z, row * 2 + z, z);
+            List<int[]> pairs = new List<int[]>();
+            for (int i = 0; i < tiles.Count / 2; i++)
+                pairs.Add(new[] { i, i });
+            Assert.True(Board.Deal(tiles, pairs));
+            // Each face is on one pair only, so taking any free pair keeps the board finishable.
+            bool took = true;
+            while (took)
+            {
+                took = false;
+                List<Tile> free = tiles.FindAll(t => !t.IsRemoved && Board.IsFree(t, tiles));
+                foreach (Tile t in free)
+                {
+                    Tile partner = free.Find(o => o != t && o.Kind == t.Kind);
+                    if (partner != null)
+                    {
+                        t.IsRemoved = partner.IsRemoved = took = true;
+                        break;
+                    }
+                }
+            }
+            Assert.True(tiles.TrueForAll(t => t.IsRemoved), "seed " + seed);
+        }
     }
 }

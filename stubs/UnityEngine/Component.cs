@@ -26,6 +26,11 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return gameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
         public void SendMessage(string methodName, object value = null)
         {
             gameObject.SendMessage(methodName, value);

@@ -106,6 +106,18 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            List<T> found = new List<T>();
+            if (includeInactive || activeInHierarchy)
+            {
+                found.AddRange(GetComponents<T>());
+                foreach (Transform child in transform.children)
+                    found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
+            }
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             T own = GetComponent<T>();
