@@ -13,8 +13,12 @@ public static class Host
 {
     public const string USAGE = "commands: press <object> <method> [arg] | tap <x> <y> | drag <x> <y> <dx> <dy> | pinch <delta> | key <KeyCode> | type <text> | cancel | pause | resume | wait <seconds> | show | quit";
 
+    /// <summary>The server stand-in started by --serve, or null.</summary>
+    public static LocalServer Server;
+
     /// <summary>
-    /// Applies the options (--platform, --network, --data, --screen) and starts the game.
+    /// Applies the options (--platform, --network, --data, --screen, --serve, --no-fill) and
+    /// starts the game.
     /// </summary>
     public static void Start(string[] args)
     {
@@ -36,6 +40,15 @@ public static class Host
                     string[] size = value.Split('x');
                     Screen.width = int.Parse(size[0]);
                     Screen.height = int.Parse(size[1]);
+                    break;
+                case "--serve":
+                    Server = new LocalServer(value);
+                    WWW.ServerOverride = Server.Url;
+                    break;
+                case "--no-fill":
+                    Prime31.AdMobAndroid.NoFill = value.Contains("admob");
+                    Prime31.Chartboost.NoFill = value.Contains("chartboost");
+                    AppLovin.NoFill = value.Contains("applovin");
                     break;
                 default:
                     throw new ArgumentException("unknown option " + args[i]);

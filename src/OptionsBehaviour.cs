@@ -767,6 +767,27 @@ public class OptionsBehaviour : NorvitiaPanel
 	
 	void StartHdDownload( )
 	{
+		StartCoroutine(ThreadHdDownload());
+	}
+	/// <summary>
+	/// Downloads the HD ("4x") bundles of the current background and tileset, then reports.
+	/// </summary>
+	IEnumerator ThreadHdDownload( )
+	{
+		string backgroundUrl = Globals.GetAssetBundleUrl(Globals.TheOptions.Background, Globals.TK2DSYSTEM_4X);
+		string tilesetUrl = Globals.GetAssetBundleUrl(CurrentTilesetItem.TilesetScName, Globals.TK2DSYSTEM_4X);
+		WWW background = AssetBundleManager.GetAssetBundle(backgroundUrl, true);
+		yield return background;
+		WWW tileset = AssetBundleManager.GetAssetBundle(tilesetUrl, true);
+		yield return tileset;
+		// The bundles are used after the restart; a failed one is asked for again next time.
+		AssetBundleManager.UnloadAssetBundle(backgroundUrl);
+		AssetBundleManager.UnloadAssetBundle(tilesetUrl);
+		string error = background.error ?? tileset.error;
+		if (error == null)
+			OnHdDownloadCompleted();
+		else
+			OnHdDownloadError(error);
 	}
 	void OnHdDownloadCompleted( )
 	{

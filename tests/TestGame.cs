@@ -21,6 +21,8 @@ public static class TestGame
     /// <summary>Fresh statics and an empty data folder; returns the folder.</summary>
     public static string Reset()
     {
+        if (Host.Server != null)
+            Host.Server.Dispose();
         if (initial == null)
         {
             initial = new Dictionary<FieldInfo, object>();
@@ -104,6 +106,26 @@ public static class TestGame
     {
         Vector3 p = Main.CameraGame.WorldToScreenPoint(c.transform.position);
         Host.Run(FormattableString.Invariant($"tap {p.x} {p.y}"));
+    }
+
+    /// <summary>
+    /// A copy of the server stand-in's files in a new folder, for --serve; the reports are
+    /// written beside it.
+    /// </summary>
+    public static string ServedCopy()
+    {
+        string source = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(source, "stubs", "server")))
+            source = Path.GetDirectoryName(source);
+        source = Path.Combine(source, "stubs", "server");
+        string copy = Path.Combine(Path.GetTempPath(), "game-served-" + Guid.NewGuid().ToString("N"), "server");
+        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(copy, Path.GetRelativePath(source, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        return copy;
     }
 
     public static bool Logged(string text)

@@ -3,6 +3,11 @@ namespace UnityEngine
 {
     public static class Debug
     {
+        public static void LogException(System.Exception exception)
+        {
+            Engine.LogException(exception);
+        }
+
         public static void Log(object message)
         {
             Engine.Log(message == null ? "Null" : message.ToString(), string.Empty, LogType.Log);
