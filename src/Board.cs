@@ -320,12 +320,8 @@ public class Board : MonoBehaviour
 
     private static void SetText(tk2dTextMesh text, tk2dTextMesh shadow, string value)
     {
-        foreach (tk2dTextMesh mesh in new tk2dTextMesh[] { text, shadow })
-        {
-            mesh.text = value;
-            mesh.maxChars = value.Length;
-            mesh.Commit();
-        }
+        kTools.SetText(text, value);
+        kTools.SetText(shadow, value);
     }
 
     /// <summary>

@@ -114,9 +114,7 @@ public class BoardGroupList : NorvitiaPanel
             string name = group == GROUP_FREE ? Globals.TextManager.GetText("free boards", "") : Globals.TextManager.GetText("PACK NUMBER", "").Replace("#", "#" + group);
             List<BoardData> boards = GetBoards(group);
             string state = IsLocked(group) ? Globals.TextManager.GetText("locked", "") : boards.FindAll(b => b.CompletedStars[0]).Count + "/" + boards.Count;
-            listLabels[group].text = (group + 1) + ". " + name + "  " + state;
-            listLabels[group].maxChars = listLabels[group].text.Length;
-            listLabels[group].Commit();
+            kTools.SetText(listLabels[group], (group + 1) + ". " + name + "  " + state);
         }
     }
 

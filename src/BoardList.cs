@@ -43,9 +43,7 @@ public class BoardList : NorvitiaPanel
                 listLabels.Add(CreateLabel(transform, "Board" + (i + 1), i));
             tk2dTextMesh label = listLabels[i];
             label.gameObject.SetActive(true);
-            label.text = (i + 1) + ". " + Globals.TextManager.GetText("board", "").Replace("#", listShown[i].Number.ToString()) + "  " + new string('*', listShown[i].NumStars) + new string('-', 3 - listShown[i].NumStars);
-            label.maxChars = label.text.Length;
-            label.Commit();
+            kTools.SetText(label, (i + 1) + ". " + Globals.TextManager.GetText("board", "").Replace("#", listShown[i].Number.ToString()) + "  " + new string('*', listShown[i].NumStars) + new string('-', 3 - listShown[i].NumStars));
         }
         for (int i = listShown.Count; i < listLabels.Count; i++)
             listLabels[i].gameObject.SetActive(false);

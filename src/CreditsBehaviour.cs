@@ -12,8 +12,6 @@ public class CreditsBehaviour : NorvitiaPanel
 
     public override void OnShow()
     {
-        LabelText.text = Globals.TextManager.GetText("credits", "");
-        LabelText.maxChars = LabelText.text.Length;
-        LabelText.Commit();
+        kTools.SetText(LabelText, Globals.TextManager.GetText("credits", ""));
     }
 }

@@ -20,9 +20,7 @@ public class GoalList : NorvitiaPanel
             text += GoalLine("goal boards", goal, Globals.TheGoalManager.NumCompletedBoards);
         foreach (int goal in STAR_GOALS)
             text += GoalLine("goal stars", goal, Globals.TheOptions.StarsCount);
-        LabelGoals.text = text.TrimEnd('\n');
-        LabelGoals.maxChars = LabelGoals.text.Length;
-        LabelGoals.Commit();
+        kTools.SetText(LabelGoals, text.TrimEnd('\n'));
     }
 
     /// <summary>

@@ -12,8 +12,6 @@ public class HelpBehaviour : NorvitiaPanel
 
     public override void OnShow()
     {
-        LabelText.text = Globals.TextManager.GetText("help", "");
-        LabelText.maxChars = LabelText.text.Length;
-        LabelText.Commit();
+        kTools.SetText(LabelText, Globals.TextManager.GetText("help", ""));
     }
 }

@@ -32,20 +32,13 @@ public class MessageBoxBehaviour : MonoBehaviour
         }
         boxType = type;
         onReply = reply;
-        SetLabel(LabelText, text);
-        SetLabel(LabelButtonConfirm, button1);
-        SetLabel(LabelButtonCancel, button2);
+        kTools.SetText(LabelText, text);
+        kTools.SetText(LabelButtonConfirm, button1);
+        kTools.SetText(LabelButtonCancel, button2);
         GoButtonCancel.SetActive(type != MSGBOX_TYPE.OK);
 
         IsActive = true;
         SceneMain.Instance.TransformPanelMessageBox.gameObject.SetActive(true);
-    }
-
-    private void SetLabel(tk2dTextMesh label, string text)
-    {
-        label.text = text;
-        label.maxChars = text.Length;
-        label.Commit();
     }
 
     public void ButtonConfirm()

@@ -16,9 +16,7 @@ public class PopupMessageBehaviour : MonoBehaviour
     public void Show(string text, string icon, bool stay = false, bool spin = false)
     {
         CancelHide();
-        LabelText.text = text;
-        LabelText.maxChars = text.Length;
-        LabelText.Commit();
+        kTools.SetText(LabelText, text);
         SpriteIcon.SetSprite(icon);
         SpriteIcon.transform.localRotation = Quaternion.identity;
         spinning = spin;

@@ -12,8 +12,6 @@ public class ShareListBehaviour : NorvitiaPanel
 
     public override void OnShow()
     {
-        LabelText.text = Globals.TextManager.GetText("more games", "");
-        LabelText.maxChars = LabelText.text.Length;
-        LabelText.Commit();
+        kTools.SetText(LabelText, Globals.TextManager.GetText("more games", ""));
     }
 }

@@ -10,16 +10,9 @@ public class StarsBehaviour : MonoBehaviour
 
     public void Show(bool show)
     {
-        SetLabel(LabelStars, Globals.TextManager.GetText("stars total", "").Replace("#", Globals.TheOptions.StarsCount.ToString()));
-        SetLabel(LabelCompleted, Globals.TextManager.GetText("completed boards", "").Replace("#", Globals.TheGoalManager.NumCompletedBoards.ToString()));
+        kTools.SetText(LabelStars, Globals.TextManager.GetText("stars total", "").Replace("#", Globals.TheOptions.StarsCount.ToString()));
+        kTools.SetText(LabelCompleted, Globals.TextManager.GetText("completed boards", "").Replace("#", Globals.TheGoalManager.NumCompletedBoards.ToString()));
         SceneMain.Instance.TransformPanelStars.gameObject.SetActive(show);
-    }
-
-    private void SetLabel(tk2dTextMesh label, string text)
-    {
-        label.text = text;
-        label.maxChars = text.Length;
-        label.Commit();
     }
 
     public void Hide()

@@ -11,17 +11,13 @@ public class StartupBehaviour : MonoBehaviour
 
     public void Setup()
     {
-        LabelWelcome.text = Globals.TextManager.GetText("startup", "");
-        LabelWelcome.maxChars = LabelWelcome.text.Length;
-        LabelWelcome.Commit();
+        kTools.SetText(LabelWelcome, Globals.TextManager.GetText("startup", ""));
         LabelTouch.gameObject.SetActive(false);
     }
 
     public void ShowTutorialMessage()
     {
-        LabelTouch.text = Globals.TextManager.GetText("tutorial touch", "");
-        LabelTouch.maxChars = LabelTouch.text.Length;
-        LabelTouch.Commit();
+        kTools.SetText(LabelTouch, Globals.TextManager.GetText("tutorial touch", ""));
         LabelTouch.gameObject.SetActive(true);
     }
 

@@ -25,9 +25,7 @@ public class TextBehavior : MonoBehaviour
         tk2dTextMesh textMesh = GetComponent<tk2dTextMesh>();
         if (textMesh != null && Globals.TextManager != null)
         {
-            textMesh.text = Globals.TextManager.GetText(Key, Key);
-            textMesh.maxChars = textMesh.text.Length;
-            textMesh.Commit();
+            kTools.SetText(textMesh, Globals.TextManager.GetText(Key, Key));
         }
     }
 }

@@ -17,6 +17,16 @@ public static class kTools
 		return new Vector3(Mathf.RoundToInt(org.x), Mathf.RoundToInt(org.y), Mathf.RoundToInt(org.z));
 	}
 
+	/// <summary>
+	/// Shows text on a text mesh: the mesh is sized to the whole text and committed.
+	/// </summary>
+	public static void SetText(tk2dTextMesh mesh, string text)
+	{
+		mesh.text = text;
+		mesh.maxChars = text.Length;
+		mesh.Commit();
+	}
+
 	public static Vector4 RoundToIntVector4(Vector4 org)
 	{
 		return new Vector4(Mathf.RoundToInt(org.x), Mathf.RoundToInt(org.y), Mathf.RoundToInt(org.z), Mathf.RoundToInt(org.w));
