@@ -16,8 +16,9 @@ public static class AppLovin
 
     private static void Answer(float delay, string ev)
     {
-        if (Prime31.Chartboost.Mobile())
-            Engine.After(delay, () =>
+        if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
+            return;
+        Engine.After(delay, () =>
         {
             GameObject go = GameObject.Find(listener);
             if (go != null)

@@ -18,15 +18,16 @@ namespace Prime31
         public static event Action<string, string> didFailToCacheMoreAppsEvent;
         public static event Action<string, string> didFinishMoreAppsEvent;
 
-        internal static bool Mobile()
+        private static bool Mobile()
         {
             return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
         }
 
         public static void cacheInterstitial(string location)
         {
-            if (Mobile())
-                Engine.After(AdMobAndroid.AnswerSeconds, () =>
+            if (!Mobile())
+                return;
+            Engine.After(AdMobAndroid.AnswerSeconds, () =>
             {
                 if (NoFill)
                     didFailToCacheInterstitialEvent?.Invoke(location, "No ad found");
