@@ -801,7 +801,7 @@ public class OptionsBehaviour : NorvitiaPanel
 	void OnHdDownloadError( string error )
 	{
 		
-		SceneMain.Instance.ThePopupMessageBehaviour.Show(Globals.TextManager.GetText("ERROR DOWNLOADING HD"), "progress", true, false);
+		SceneMain.Instance.ThePopupMessageBehaviour.Show(Globals.TextManager.GetText("ERROR DOWNLOADING HD"), "cross", true, false);
 	}
 	public void MessageBoxDownloadHdReply( MessageBoxBehaviour.MSGBOX_RESULT result )
 	{

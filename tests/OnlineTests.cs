@@ -152,6 +152,7 @@ public class OnlineTests
         Restart(Mobile(served));
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1", "press TheOptionsBehaviour ButtonDownloadHD", "wait 0.1");
         Assert.Equal(Globals.TextManager.GetText("ERROR DOWNLOADING HD"), Main.ThePopupMessageBehaviour.LabelText.text);
+        Assert.Equal("cross", Main.ThePopupMessageBehaviour.SpriteIcon.spriteName);
     }
 
     [Fact]
