@@ -213,5 +213,6 @@ public class OnlineTests
         NorvitiaNetwork.Instance.AskRate(true);
         Run("wait 1.5", "press TheMessageBoxBehaviour ButtonConfirm");
         Assert.True(Logged("OpenURL: " + NorvitiaNetwork.ASKRATE_URL_IOS));
+        Assert.False(Globals.TheOptions.RateShow);
     }
 }

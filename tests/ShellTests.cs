@@ -96,6 +96,9 @@ public class ShellTests
         Start();
         Restart();
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1");
+        // A PC build has the full-screen box and no game centre.
+        Assert.NotNull(Main.TheOptionsBehaviour.GoCheckboxFullscreen);
+        Assert.Null(Main.TheOptionsBehaviour.GoCheckboxGameCenter);
         Run("press ScollBarMusic Value 0.04", "press ScollBarSound Value 0.5");
         Assert.Equal(0.0f, Globals.TheOptions.MusicVolume);
         Assert.Equal(0.0f, Main.TheMusicPlayer.MusicSource.volume);
@@ -163,13 +166,14 @@ public class ShellTests
         Run("press TheMessageBoxBehaviour ButtonCancel");
         Assert.Equal(MessageBoxBehaviour.MSGBOX_RESULT.CANCEL, reply);
 
-        // The RATE box writes its own text; rating opens the store page and stops the asking.
-        NorvitiaPlatform.platformType = NorvitiaPlatform.PlatformType.Amazon;
+        // The RATE box writes its own text; Later asks again after another round of boards.
+        Globals.TheOptions.RateAskCount = NorvitiaNetwork.ASKRATE_COUNT;
         box.Show(MessageBoxBehaviour.MSGBOX_TYPE.RATE, "", "", "", "", null);
         Assert.Equal(Globals.TextManager.GetText("rate message"), box.LabelText.text);
-        Run("press TheMessageBoxBehaviour ButtonConfirm");
-        Assert.True(Logged("OpenURL: " + NorvitiaNetwork.ASKRATE_URL_AMAZON));
-        Assert.False(Globals.TheOptions.RateShow);
+        Assert.Equal(Globals.TextManager.GetText("later"), box.LabelButtonCancel.text);
+        Run("press TheMessageBoxBehaviour ButtonCancel");
+        Assert.Equal(0, Globals.TheOptions.RateAskCount);
+        Assert.True(Globals.TheOptions.RateShow);
     }
 
     [Fact]
