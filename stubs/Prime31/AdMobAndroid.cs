@@ -12,7 +12,6 @@ namespace Prime31
         internal const float AdSeconds = 3f;
 
         public static bool isInitialized { get; private set; }
-        public static bool bannerHidden { get; private set; }
 
         public static void init(string publisherId)
         {
@@ -27,7 +26,6 @@ namespace Prime31
 
         public static void createBanner(string adUnitId, AdMobAndroidAd type, AdMobAdPlacement placement)
         {
-            bannerHidden = false;
             Debug.Log("AdMob banner " + adUnitId + " at " + placement);
             if (Application.platform == RuntimePlatform.Android)
                 Engine.After(AnswerSeconds, AdMob.AnswerBanner);
@@ -35,7 +33,6 @@ namespace Prime31
 
         public static void hideBanner(bool shouldHide)
         {
-            bannerHidden = shouldHide;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource: keeps what is set; Play only marks it playing.
+// Stand-in for UnityEngine.AudioSource: keeps what is set (no sound device here).
 namespace UnityEngine
 {
     public class AudioSource : Component
@@ -6,16 +6,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
     }
 }

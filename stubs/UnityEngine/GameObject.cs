@@ -118,20 +118,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T own = GetComponent<T>();
-            if (own != null)
-                return own;
-            for (int i = 0; i < transform.childCount; i++)
-            {
-                T found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                    return found;
-            }
-            return default(T);
-        }
-
         /// <summary>
         /// Calls the named method, public or private, on every component that has it.
         /// </summary>

@@ -22,10 +22,5 @@ namespace UnityEngine
         {
             return max <= min ? min : Generator.Next(min, max);
         }
-
-        public static float Range(float min, float max)
-        {
-            return min + (float)Generator.NextDouble() * (max - min);
-        }
     }
 }
