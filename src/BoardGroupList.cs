@@ -94,10 +94,12 @@ public class BoardGroupList : NorvitiaPanel
     }
 
     /// <summary>
-    /// Shows the lists again after a pack unlock or a reset.
+    /// Reads the boards if not yet done (the pack numbers follow from them) and shows the lists
+    /// again, after a pack unlock or a reset.
     /// </summary>
     public void ForceSetup()
     {
+        Setup();
         if (IsActive)
             OnShow();
         if (SceneMain.Instance.TheBoardList.IsActive)
