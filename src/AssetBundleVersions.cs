@@ -15,17 +15,14 @@ public static class AssetBundleVersions
         {
             items = new Dictionary<string, AssetBundleVersionsItem>();
             TextAsset asset = Resources.Load("assetbundleversions", typeof(TextAsset)) as TextAsset;
-            if (asset != null)
+            foreach (string line in asset.text.Split('\n'))
             {
-                foreach (string line in asset.text.Split('\n'))
+                string[] parts = line.Trim().Split(' ');
+                if (parts.Length == 2)
                 {
-                    string[] parts = line.Trim().Split(' ');
-                    if (parts.Length == 2)
-                    {
-                        AssetBundleVersionsItem item = new AssetBundleVersionsItem();
-                        item.Version = Globals.TryParseInt(parts[1], 1);
-                        items[parts[0]] = item;
-                    }
+                    AssetBundleVersionsItem item = new AssetBundleVersionsItem();
+                    item.Version = Globals.TryParseInt(parts[1], 1);
+                    items[parts[0]] = item;
                 }
             }
         }

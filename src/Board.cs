@@ -42,7 +42,7 @@ public class Board : MonoBehaviour
 
     private Tileset TheTileset
     {
-        get { return SceneMain.Instance.TheTileset ?? new Tileset(); }
+        get { return SceneMain.Instance.TheTileset; }
     }
 
     #region Rules
@@ -627,8 +627,7 @@ public class Board : MonoBehaviour
 
     public void SpringUndoListTo(float y)
     {
-        if (undoItems != null)
-            Go.to(undoItems, MATCH_TIME, new GoTweenConfig().localPosition(new Vector3(0.0f, y, 0.0f), false).setEaseType(GoEaseType.QuadOut));
+        Go.to(undoItems, MATCH_TIME, new GoTweenConfig().localPosition(new Vector3(0.0f, y, 0.0f), false).setEaseType(GoEaseType.QuadOut));
     }
     #endregion
 

@@ -78,13 +78,10 @@ public class NorvitiaPanel : MonoBehaviour
                 if (sceneMain.CurrentMainPanel != null && sceneMain.CurrentMainPanel != this)
                     sceneMain.CurrentMainPanel.Hide(delay);
                 sceneMain.CurrentMainPanel = this;
-                if (Globals.TheAdSystem != null)
-                {
-                    if (HasAds())
-                        Globals.TheAdSystem.ShowBannerAd();
-                    else
-                        Globals.TheAdSystem.HideBannerAd();
-                }
+                if (HasAds())
+                    Globals.TheAdSystem.ShowBannerAd();
+                else
+                    Globals.TheAdSystem.HideBannerAd();
                 break;
         }
 
@@ -116,8 +113,7 @@ public class NorvitiaPanel : MonoBehaviour
             if (sceneMain.CurrentMainPanel == this)
             {
                 sceneMain.CurrentMainPanel = null;
-                if (Globals.TheAdSystem != null)
-                    Globals.TheAdSystem.HideBannerAd();
+                Globals.TheAdSystem.HideBannerAd();
             }
             OnHide();
             Slide(HiddenPosition(), delay, TweenHideFinished);

@@ -22,7 +22,7 @@ public static class OnlineOptions
     public static int showrating = 1;
     public static string interstitialsetup2 = "admob,chartboost,applovin";
     public static string feedurl = "http://www.gamestudio.example/feed/";
-    public static string assetbundleurl = "http://www.gamestudio.example/mahjongsolitairetitan/";
+    public static string assetbundleurl = Globals.WEBSITE;
     public static string code = string.Empty;
     public static string codemessage = string.Empty;
 

@@ -27,7 +27,7 @@ public class Savegame
     {
         WriteFields(Globals.TheOptions, "o.");
         WriteFields(Globals.TheGoalManager, "g.");
-        if (saveBoard && SceneMain.Instance != null && SceneMain.Instance.TheBoard != null)
+        if (saveBoard)
         {
             SceneMain.Instance.TheBoard.Save(save);
         }
@@ -56,8 +56,6 @@ public class Savegame
 
     private void WriteFields(object target, string prefix)
     {
-        if (target == null)
-            return;
         foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             string key = prefix + field.Name;

@@ -160,6 +160,10 @@ public class SceneMain : MonoBehaviour
 
     public bool startupLoadTileset;
     public bool hasRunLateStartStartup;
+
+    private int lastScreenWidth = Screen.width;
+    private int lastScreenHeight = Screen.height;
+    private bool wasFullScreen = Screen.fullScreen;
     
     private void OnApplicationPause(bool paused)
     {
@@ -1291,10 +1295,6 @@ public class SceneMain : MonoBehaviour
         UpdateKeys();
         UpdateResize();
     }
-
-    private int lastScreenWidth = Screen.width;
-    private int lastScreenHeight = Screen.height;
-    private bool wasFullScreen = Screen.fullScreen;
 
     private void UpdateResize()
     {

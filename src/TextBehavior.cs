@@ -23,7 +23,7 @@ public class TextBehavior : MonoBehaviour
     public void SetLocalizedText()
     {
         tk2dTextMesh textMesh = GetComponent<tk2dTextMesh>();
-        if (textMesh != null && Globals.TextManager != null)
+        if (textMesh != null)
         {
             kTools.SetText(textMesh, Globals.TextManager.GetText(Key, Key));
         }

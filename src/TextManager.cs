@@ -31,8 +31,6 @@ public class TextManager
     {
         Dictionary<string, string> result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         TextAsset asset = Resources.Load("texts/" + language, typeof(TextAsset)) as TextAsset;
-        if (asset == null)
-            return result;
         foreach (string line in asset.text.Split('\n'))
         {
             int split = line.IndexOf('=');

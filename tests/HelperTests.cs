@@ -27,7 +27,7 @@ public class HelperTests
     public void GlobalsAnswerBundleIdentifierAndPlatformPredicates()
     {
         NorvitiaPlatform.platformType = NorvitiaPlatform.PlatformType.Kongregate;
-        Assert.Equal("com.norvitia.web.mahjongsolitairetitan", Globals.GetBundleIdentifier());
+        Assert.Equal("com.norvitia.web." + Globals.GAMEID, Globals.GetBundleIdentifier());
         Assert.True(Globals.IsPcBuild());
         Assert.False(Globals.HasNorvitiaFeed());
         NorvitiaPlatform.platformType = NorvitiaPlatform.PlatformType.Samsung;

@@ -55,7 +55,7 @@ public class OnlineTests
     public void AMissingAdImageIsTriedTwiceThenLeftOut()
     {
         string served = ServedCopy();
-        string feed = Path.Combine(served, "feed/mahjongsolitairetitan/android_feed.txt");
+        string feed = Path.Combine(served, "feed/" + NorvitiaNetwork.FEED_URL_SUFFIX + "/android_feed.txt");
         File.WriteAllText(feed, File.ReadAllText(feed).Replace("house.png", "missing.png"));
         StartWithHouseAds(served);
         // The banner and the interstitial each try their image twice.
@@ -69,7 +69,7 @@ public class OnlineTests
     public void TheCodeFileUnlocksPacksAndSetsTheCountersThenSaysUpdated()
     {
         string served = ServedCopy();
-        File.WriteAllText(Path.Combine(served, "feed/mahjongsolitairetitan/android_code.txt"), "kulkar2=true\nstars=42\ncompletedboards=x\n");
+        File.WriteAllText(Path.Combine(served, "feed/" + NorvitiaNetwork.FEED_URL_SUFFIX + "/android_code.txt"), "kulkar2=true\nstars=42\ncompletedboards=x\n");
         Start(Mobile(served));
         Globals.TheGoalManager.NumCompletedBoards = 3;
         Run("press NorvitiaNetwork CheckCode", "wait 1.5");
@@ -93,7 +93,7 @@ public class OnlineTests
         Assert.Equal(5, reports.Length);
         Assert.Single(reports, r => r.Contains("boom"));
         Assert.Contains("Error=error%200", reports[1]);
-        Assert.Contains("Product=Mahjong%20Solitaire%20Titan%20-%20PC", reports[1]);
+        Assert.Contains("Product=" + Uri.EscapeDataString(Globals.GAMENAME + " - PC"), reports[1]);
     }
 
     [Fact]
@@ -147,7 +147,7 @@ public class OnlineTests
         Assert.False(Engine.Running);
         Assert.Equal("ScBackground-01", Globals.TheOptions.Background);
 
-        File.Delete(Path.Combine(served, "mahjongsolitairetitan/assetbundles/android/v3/ScTiles-classic6-4x.unity3d"));
+        File.Delete(Path.Combine(served, Globals.GAMEID + "/assetbundles/android/v3/ScTiles-classic6-4x.unity3d"));
         Directory.Delete(Path.Combine(Engine.DataPath, "bundles"), true);
         Restart(Mobile(served));
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1", "press TheOptionsBehaviour ButtonDownloadHD", "wait 0.1");

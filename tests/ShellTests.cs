@@ -8,11 +8,6 @@ using static TestGame;
 /// <summary>Jobs 1-15: the start, the menus, dialogs and options, and the saved state.</summary>
 public class ShellTests
 {
-    private static string Text(tk2dTextMesh mesh)
-    {
-        return mesh.text;
-    }
-
     [Fact]
     public void StartShowsTheTouchMessageFirstAndTheSavedChoicesLater()
     {
@@ -122,13 +117,13 @@ public class ShellTests
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1", "press TheOptionsBehaviour ButtonLanguage");
         Assert.True(Main.TheMessageBoxBehaviour.IsActive);
         Run("press TheMessageBoxBehaviour ButtonConfirm");
-        Assert.Equal("Suomi", Text(Main.TheOptionsBehaviour.LabelButtonLanguage));
+        Assert.Equal("Suomi", Main.TheOptionsBehaviour.LabelButtonLanguage.text);
         Assert.Equal("flag-finnish", Main.TheOptionsBehaviour.SpriteFlag.spriteName);
-        Assert.Equal("Suomi", Text(Main.TextBehaviourUpsellBanner.GetComponent<tk2dTextMesh>()));
+        Assert.Equal("Suomi", Main.TextBehaviourUpsellBanner.GetComponent<tk2dTextMesh>().text);
         Run("press TheOptionsBehaviour ButtonLanguage");
         Assert.False(Main.TheMessageBoxBehaviour.IsActive);
         Assert.Equal("french", Globals.TheOptions.Language);
-        Assert.Equal("Français", Text(Main.TheOptionsBehaviour.LabelButtonLanguage));
+        Assert.Equal("Français", Main.TheOptionsBehaviour.LabelButtonLanguage.text);
     }
 
     [Fact]
@@ -251,7 +246,7 @@ public class ShellTests
         Run("press TheMessageBoxBehaviour ButtonConfirm", "press TheUpgradeBehaviour ButtonRestore");
         Assert.Equal("No purchases to restore.", Main.TheMessageBoxBehaviour.LabelText.text);
         Run("press TheMessageBoxBehaviour ButtonConfirm", "press TheUpgradeBehaviour ButtonCheckOut");
-        Assert.True(Logged("OpenURL: http://www.puzzlehouse.example/mahjongsolitairetitan/?googleplay"));
+        Assert.True(Logged("OpenURL: http://www.puzzlehouse.example/" + Globals.GAMEID + "/?googleplay"));
         Run("press TheUpgradeBehaviour ButtonPromoCode", "type myapp");
         Assert.Equal("appoftheday", Globals.TheOptions.PromoCode);
         Assert.True(Globals.HasPromoCode());
@@ -294,7 +289,6 @@ public class ShellTests
         Globals.TheAdSystem.lastSessionTime = DateTime.Now.AddMinutes(-6);
         Globals.TheOptions.LastShownFullscreenAd -= 10;
         typeof(NorvitiaNetwork).GetField("lastCheckTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(NorvitiaNetwork.Instance, DateTime.Now.AddHours(-2));
-        int feedChecks = Logs.FindAll(l => l.Contains("Checking Feed")).Count;
         Logs.Clear();
         Run("resume");
         Assert.Equal("Pause", Globals.TheAdSystem.lastAdLocation);

@@ -59,7 +59,7 @@ public static class TestGame
         return data;
     }
 
-    /// <summary>Starts the game with the example's options, in a fresh state unless keepState.</summary>
+    /// <summary>Starts the game with the example's options, in a fresh state.</summary>
     public static void Start(params string[] args)
     {
         string data = Reset();

@@ -1,4 +1,4 @@
 // Stand-ins for GoKit's enums.
 public enum GoEaseType { Linear, QuadOut, SineOut, BackInOut }
 
-public enum GoTweenState { Running, Paused, Complete, Destroyed }
+public enum GoTweenState { Running, Complete, Destroyed }

@@ -1,7 +1,7 @@
 // Stand-ins for Prime31's AdMob enums.
 namespace Prime31
 {
-    public enum AdMobAndroidAd { phone, tablet, smartBanner }
+    public enum AdMobAndroidAd { smartBanner }
 
-    public enum AdMobAdPlacement { TopLeft, TopCenter, TopRight, Centered, BottomLeft, BottomCenter, BottomRight }
+    public enum AdMobAdPlacement { BottomCenter }
 }

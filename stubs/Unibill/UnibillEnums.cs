@@ -1,9 +1,9 @@
 // Stand-ins for Unibill's enums.
 namespace Unibill
 {
-    public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
+    public enum UnibillState { SUCCESS, CRITICAL_ERROR }
 
-    public enum PurchaseFailureReason { ITEM_UNAVAILABLE, BILLER_NOT_READY, USER_CANCELLED, UNKNOWN }
+    public enum PurchaseFailureReason { USER_CANCELLED, UNKNOWN }
 
     public enum UnibillError
     {

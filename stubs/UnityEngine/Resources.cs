@@ -15,11 +15,6 @@ namespace UnityEngine
             return MakeAsset(type, Path.GetFileName(path), File.ReadAllText(file));
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(TextAsset));
-        }
-
         public static void UnloadUnusedAssets()
         {
         }

@@ -27,10 +27,6 @@ public class tk2dBaseSprite : MonoBehaviour
 
     public tk2dSpriteDefinition CurrentSprite
     {
-        get
-        {
-            tk2dSpriteDefinition def = Collection == null ? null : Collection.GetSpriteDefinition(spriteName);
-            return def ?? new tk2dSpriteDefinition(spriteName, 0f, 0f);
-        }
+        get { return Collection.GetSpriteDefinition(spriteName); }
     }
 }

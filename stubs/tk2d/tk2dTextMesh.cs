@@ -1,5 +1,5 @@
-// Stand-in for 2D Toolkit's tk2dTextMesh: keeps its text, colour and maxChars; the text is cut to
-// maxChars when committed.
+// Stand-in for 2D Toolkit's tk2dTextMesh: keeps its text, colour and maxChars; there is no mesh to
+// commit to.
 using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
@@ -8,13 +8,8 @@ public class tk2dTextMesh : MonoBehaviour
     public int maxChars = 255;
     public Color color = Color.white;
 
-    /// <summary>The text as committed to the mesh.</summary>
-    public string committedText { get; private set; } = string.Empty;
-
     public void Commit()
     {
-        string t = text ?? string.Empty;
-        committedText = t.Length > maxChars ? t.Substring(0, maxChars) : t;
     }
 
     /// <summary>Sets the colour and commits, so GoKit can tween it by name.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Cloud.Analytics.AnalyticsResult.
 namespace UnityEngine.Cloud.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
+    public enum AnalyticsResult { Ok }
 }
