@@ -34,6 +34,7 @@ public class Board : MonoBehaviour
 
     private List<Tile> tiles = new List<Tile>();
     private int[] initialKinds = new int[0];
+    private int numKinds = 0;
     private float playTime = 0.0f;
     private Tile selected = null;
     private List<Tile> hintTiles = new List<Tile>();
@@ -57,6 +58,15 @@ public class Board : MonoBehaviour
         if (kind >= numKinds - 8)
             return -1;
         return kind;
+    }
+
+    /// <summary>
+    /// A kind dealt under one set size in a set of another: flowers and seasons keep their places
+    /// from the end, the other faces wrap round.
+    /// </summary>
+    public static int ConvertKind(int kind, int fromKinds, int toKinds)
+    {
+        return (MatchGroup(kind, fromKinds) < 0) ? kind - fromKinds + toKinds : kind % (toKinds - 8);
     }
 
     public static bool IsFree(Tile tile, List<Tile> others)
@@ -267,6 +277,7 @@ public class Board : MonoBehaviour
             sceneMain.HidePanelFinished();
         sceneMain.HidePanelNoMoreMatches(false);
         sceneMain.TransformPanelRightStartup.gameObject.SetActive(false);
+        sceneMain.TheTutorial.TutorialTouchMessage = false;
         if (!sceneMain.TheTutorial.IsActive)
         {
             sceneMain.GoButtonMenu.SetActive(true);
@@ -305,6 +316,15 @@ public class Board : MonoBehaviour
     public void SetTileset(tk2dSpriteCollectionData collection)
     {
         spriteCollection = collection;
+        int toKinds = TheTileset.NumTiles;
+        if (numKinds != toKinds)
+        {
+            foreach (Tile t in tiles)
+                t.Kind = ConvertKind(t.Kind, numKinds, toKinds);
+            for (int i = 0; i < initialKinds.Length; i++)
+                initialKinds[i] = ConvertKind(initialKinds[i], numKinds, toKinds);
+            numKinds = toKinds;
+        }
     }
     #endregion
 
@@ -552,7 +572,8 @@ public class Board : MonoBehaviour
         Deal(left, pairs);
         HasUsedShuffle = true;
         selected = null;
-        SceneMain.Instance.HidePanelNoMoreMatches(true);
+        if (FindFreePair() != null)
+            SceneMain.Instance.HidePanelNoMoreMatches(true);
         LayOut();
         AfterMove();
     }
@@ -561,6 +582,7 @@ public class Board : MonoBehaviour
     {
         SceneMain sceneMain = SceneMain.Instance;
         BoardState = BOARD_STATE.FINISHED;
+        SetMatchesLeftText();
         LastSetTime = (int)playTime;
         bool[] earned = { true, !HasUsedHint && LastSetTime <= StarTime, !HasUsedHint && !HasUsedShuffle };
         bool[] newStars = new bool[3];

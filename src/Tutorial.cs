@@ -48,6 +48,7 @@ public class Tutorial : MonoBehaviour
 			TutorialLastMessage = false;
 			TutorialHintMessage = false;
 			GoTutorialMessage.SetActive(false);
+			GoTutorialHintMessage.SetActive(false);
 			CleanupTweenMenuBounce();
 		}
 	}
@@ -81,7 +82,7 @@ public class Tutorial : MonoBehaviour
 	public void Match() {	
 		MatchesLeft--;
 		if (MatchesLeft <= 0) {
-			StartTutorialLastMessage();
+			StartTutorialMenuMessage();
 		}
 	}
 	
@@ -166,6 +167,7 @@ public class Tutorial : MonoBehaviour
 
 	public void TweenCompleteLastFadeOut(AbstractGoTween at) {
 		GoTutorialMessage.SetActive(false);
+		GoTutorialHintMessage.SetActive(false);
 		IsActive = false;
 	}
 	

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Norvitia;
 using UnityEngine;
 using Xunit;
@@ -134,6 +135,15 @@ public class PlayTests
     public void NoMoreMatchesOffersShuffleAndTheShuffledBoardCanBeFinished()
     {
         StartBoard(1);
+        // Two tiles left, one on the other: no shuffle frees a pair, and the panel stays.
+        List<Tile> tiles = Tiles();
+        tiles[16].Kind = tiles[22].Kind;
+        tiles.FindAll(t => t != tiles[16] && t != tiles[22]).ForEach(t => t.IsRemoved = true);
+        TheBoard.StartBoard(false);
+        Run("wait 1", "press ThePuzzleMenuBehaviour ButtonShuffle", "wait 1");
+        Assert.True(Main.TransformPanelNoMoreMatches.gameObject.activeSelf);
+        Run("press SceneMain ButtonRestartBoard", "press TheMessageBoxBehaviour ButtonConfirm", "wait 1");
+
         DealStuckBoard();
         PlayPairs(1);
         Assert.True(Main.TransformPanelNoMoreMatches.gameObject.activeSelf);
@@ -174,6 +184,7 @@ public class PlayTests
         PlayPairs(12);
         Assert.Equal(Board.BOARD_STATE.FINISHED, TheBoard.BoardState);
         Assert.True(Main.TransformPanelFinished.gameObject.activeSelf);
+        Assert.Equal(Globals.TextManager.GetText("matches left").Replace("#", "0"), Main.TextMatchesLeft.text);
         Assert.Equal(string.Format("{0:00}:{1:00}", TheBoard.LastSetTime / 60, TheBoard.LastSetTime % 60), Main.TheFinishedBehaviour.TextTime.text);
         Run("wait 3");
         Assert.True(Main.TheFinishedBehaviour.StarCompleted3.gameObject.activeSelf);
@@ -271,6 +282,14 @@ public class PlayTests
         Assert.Equal(x * 17.5f / 19.0f, tile.transform.localPosition.x, 3);
         Assert.Equal("ScTiles-flags", tile.Sprite.Collection.name);
         Assert.Equal(Board.BOARD_STATE.PLAYING, TheBoard.BoardState);
+
+        // A board dealt on the 35 faces of the alphabet stays whole on a set of 42, and so does its restart.
+        string options = "press SceneMain ButtonMenu|wait 1|press TheGameMenuBehaviour ButtonOptions|wait 1|press Tileset-";
+        Run((options + "alphabet ButtonSelect|wait 1|press SceneMain ButtonMenu|wait 1|press TheGameMenuBehaviour ButtonBoards|wait 1|press TheBoardGroupList ButtonGroup 1|wait 1|press TheBoardList ButtonBoard 4|wait 1").Split('|'));
+        Run((options + "flags ButtonSelect|wait 1").Split('|'));
+        Assert.All(Tiles().GroupBy(t => Board.MatchGroup(t.Kind, 42)), g => Assert.Equal(0, g.Count() % 2));
+        Run("press SceneMain ButtonRestartBoard", "press TheMessageBoxBehaviour ButtonConfirm");
+        Assert.All(Tiles().GroupBy(t => Board.MatchGroup(t.Kind, 42)), g => Assert.Equal(0, g.Count() % 2));
     }
 
     [Fact]
@@ -291,6 +310,9 @@ public class PlayTests
         Run("wait 1");
         Assert.False(tutorial.IsActive);
         Assert.False(tutorial.GoTutorialMessage.activeSelf);
+        Assert.False(tutorial.GoTutorialHintMessage.activeSelf);
+        Run("key Menu");
+        Assert.True(Main.ThePuzzleMenuBehaviour.IsActive);
         NoExceptions();
     }
 }

@@ -75,8 +75,7 @@ public class ShellTests
     public void PuzzleMenuOpensFromItsButtonAndTheMenuKey()
     {
         Start();
-        Restart();
-        Run("press TheGameMenuBehaviour ButtonBoards", "wait 1", "press TheBoardGroupList ButtonGroup 1", "wait 1", "press TheBoardList ButtonBoard 1", "wait 1");
+        Run("press SceneMain ButtonMenu", "wait 1", "press TheGameMenuBehaviour ButtonBoards", "wait 1", "press TheBoardGroupList ButtonGroup 1", "wait 1", "press TheBoardList ButtonBoard 1", "wait 1");
         Run("press SceneMain ButtonPuzzleMenu");
         Assert.True(Main.ThePuzzleMenuBehaviour.IsActive);
         Run("key Menu");
