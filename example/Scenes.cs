@@ -186,10 +186,14 @@ public static class Scenes
             field.SetValue(c, Child(c.transform, field.Name, type));
         }
         // A label or sprite goes under the object of its message or panel, LabelWaiting under
-        // PanelWaiting, LabelTutorialMessageShadow under GoTutorialMessage.
+        // PanelWaiting, LabelTutorialMessageShadow under GoTutorialMessage; TextTimeShadow goes
+        // under TextTime, which the game switches on and off.
         foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             Component part = field.GetValue(c) as Component;
+            FieldInfo text = field.Name.StartsWith("Text") && field.Name.EndsWith("Shadow") ? c.GetType().GetField(field.Name.Substring(0, field.Name.Length - 6)) : null;
+            if (part != null && text != null)
+                part.transform.parent = ((Component)text.GetValue(c)).transform;
             string key = field.Name.StartsWith("Label") ? field.Name.Substring(5) : field.Name.StartsWith("Sprite") ? field.Name.Substring(6) : null;
             if (part == null || key == null)
                 continue;

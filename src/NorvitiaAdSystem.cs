@@ -175,7 +175,7 @@ public class NorvitiaAdSystem
         
         this.showFinishedLevelAd = true;
         // isCaching bypasses the 3-minute gap and leaves LastShownFullscreenAd untouched.
-        this.ShowFullscreenAd(NorvitiaAdSystem.AD_INTERSTITIAL_STARTUP, true);
+        this.ShowFullscreenAd(NorvitiaAdSystem.AD_INTERSTITIAL_FINISHEDPUZZLE, true);
     }
 
     private void ShowStartupFullscreenAd()

@@ -357,11 +357,11 @@ public class SceneMain : MonoBehaviour
                 System.DateTime.Now.Kind);
         }
 
-        // DateTime arithmetic here gives exact day lengths: 604800 seconds for 7 days, 864000 for
-        // 10 and 1209600 for 14.
-        TimeSpan ts = now.AddDays(7).Subtract(now);
-        TimeSpan ts10 = now.AddDays(10).Subtract(now);
-        TimeSpan ts14 = now.AddDays(14).Subtract(now);
+        // The delays run from the current time to the reference time 7, 10 and 14 days on, so the
+        // reminders come at the reference time's hour.
+        TimeSpan ts = now.AddDays(7).Subtract(System.DateTime.Now);
+        TimeSpan ts10 = now.AddDays(10).Subtract(System.DateTime.Now);
+        TimeSpan ts14 = now.AddDays(14).Subtract(System.DateTime.Now);
 
         // An id of -1 means no reminder was stored for that slot, so there is nothing to cancel.
         if (Globals.TheOptions.AndroidWeeklyNotificationId != -1)

@@ -80,13 +80,21 @@ public class OnlineTests
         Assert.Equal("Updated!", Main.TheMessageBoxBehaviour.LabelText.text);
     }
 
+    private class Crasher : MonoBehaviour
+    {
+        public void Boom()
+        {
+            throw new InvalidOperationException("boom");
+        }
+    }
+
     [Fact]
     public void CrashReportsArePostedOnceEachAndAtMostFive()
     {
         string served = ServedCopy();
         Start("--serve", served);
-        Debug.LogException(new InvalidOperationException("boom"));
-        Debug.LogException(new InvalidOperationException("boom"));
+        new GameObject("Crasher").AddComponent<Crasher>();
+        Run("press Crasher Boom", "press Crasher Boom", "press Crasher Boom");
         for (int i = 0; i < 6; i++)
             NorvitiaExceptionHandler.Instance.CrashLog("error " + i, "stack", "data");
         string[] reports = File.ReadAllLines(Path.Combine(Path.GetDirectoryName(served), "logerror.txt"));
@@ -139,8 +147,10 @@ public class OnlineTests
     public void DownloadHdEndsInCompletedOrError()
     {
         string served = ServedCopy();
-        Start(Mobile(served));
-        Run("press SceneMain ButtonMenu", "wait 1", "press TheGameMenuBehaviour ButtonOptions", "wait 1", "press TheOptionsBehaviour ButtonDownloadHD", "wait 0.1");
+        Start(Mobile(served, "--screen", "1920x1080"));
+        Run("press SceneMain ButtonMenu", "wait 1", "press TheGameMenuBehaviour ButtonOptions", "wait 1");
+        Assert.True(Main.TheOptionsBehaviour.GoDownloadHD.activeInHierarchy);
+        Run("press TheOptionsBehaviour ButtonDownloadHD", "wait 0.1");
         Assert.Equal(Globals.TextManager.GetText("FINISHED DOWNLOADING HD"), Main.TheMessageBoxBehaviour.LabelText.text);
         Assert.True(Logged("Analytics event: Tapped - Finished Downloading HD {Parameter=Clicked}"));
         Run("press TheMessageBoxBehaviour ButtonConfirm", "wait 0.2");
@@ -149,7 +159,7 @@ public class OnlineTests
 
         File.Delete(Path.Combine(served, Globals.GAMEID + "/assetbundles/android/v3/ScTiles-classic6-4x.unity3d"));
         Directory.Delete(Path.Combine(Engine.DataPath, "bundles"), true);
-        Restart(Mobile(served));
+        Restart(Mobile(served, "--screen", "1920x1080"));
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1", "press TheOptionsBehaviour ButtonDownloadHD", "wait 0.1");
         Assert.Equal(Globals.TextManager.GetText("ERROR DOWNLOADING HD"), Main.ThePopupMessageBehaviour.LabelText.text);
         Assert.Equal("cross", Main.ThePopupMessageBehaviour.SpriteIcon.spriteName);
@@ -196,7 +206,11 @@ public class OnlineTests
     {
         Start("--platform", "GooglePlay", "--network", "none");
         Restart("--platform", "GooglePlay", "--network", "none");
-        Assert.Equal(new long[] { 604800, 864000, 1209600 }, Prime31.EtceteraAndroid.ScheduledNotifications.Values.Select(n => n.secondsFromNow).ToArray());
+        // 7, 10 and 14 days on, between 10:00 and 22:59 (at 11:00 when started at night).
+        DateTime now = DateTime.Now;
+        DateTime[] times = Prime31.EtceteraAndroid.ScheduledNotifications.Values.Select(n => now.AddSeconds(n.secondsFromNow)).ToArray();
+        Assert.Equal(new[] { 7, 10, 14 }, times.Select(t => (t.Date - now.Date).Days).ToArray());
+        Assert.All(times, t => Assert.InRange(t.Hour, 10, 22));
         Assert.Equal(Globals.TheOptions.AndroidWeeklyNotificationId14, Prime31.EtceteraAndroid.ScheduledNotifications.Keys.Max());
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1", "press ToggleNotifications ButtonToggle", "press TheGameMenuBehaviour ButtonOptions", "wait 1");
         Assert.Empty(Prime31.EtceteraAndroid.ScheduledNotifications);

@@ -218,6 +218,7 @@ public class PlayTests
         Globals.TheOptions.LastShownFullscreenAd = 0;
         PlayPairs(12);
         Assert.True(Globals.TheAdSystem.showFinishedLevelAd);
+        Assert.Equal(NorvitiaAdSystem.AD_INTERSTITIAL_FINISHEDPUZZLE, Globals.TheAdSystem.lastAdLocation);
         Run("wait 4");
         Assert.True(Main.TheMessageBoxBehaviour.IsActive);
         Assert.Equal(Globals.TextManager.GetText("rate message"), Main.TheMessageBoxBehaviour.LabelText.text);

@@ -36,8 +36,11 @@ public class ShellTests
         Start();
         Run("press TheStartupBehaviour ButtonPlay");
         PlayPairs(1);
-        Run("pause", "resume");
-        Restart();
+        // Killed in the background after the pause, with no quit.
+        Run("pause");
+        string data = Engine.DataPath;
+        Reset();
+        Host.Start(new[] { "--data", data });
         Assert.Equal(Board.BOARD_STATE.PLAYING, Main.TheBoard.BoardState);
         Assert.Single(Main.TheBoard.UndoList);
         Assert.False(Main.TheBoard.UndoList[0].TileA.gameObject.activeSelf);
@@ -100,8 +103,8 @@ public class ShellTests
         Run("press ToggleTime ButtonToggle", "press ToggleMatchesLeft ButtonToggle", "press ToggleQuickMatch ButtonToggle");
         Assert.True(Main.TextTime.gameObject.activeSelf);
         Run("press TheGameMenuBehaviour ButtonOptions", "wait 1");
-        Assert.False(Main.TextTime.gameObject.activeSelf);
-        Assert.False(Main.TextMatchesLeft.gameObject.activeSelf);
+        Assert.False(Main.TextTimeShadow.gameObject.activeInHierarchy);
+        Assert.False(Main.TextMatchesLeftShadow.gameObject.activeInHierarchy);
         Assert.True(Globals.TheOptions.QuickMatch);
         Assert.Contains("o.ShowTime\t0", File.ReadAllText(Path.Combine(Engine.DataPath, "playerprefs.txt")));
     }

@@ -353,12 +353,12 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.target == target);
         }
 
-        /// <summary>Sends OnApplicationPause to every active behaviour; saved preferences are written on pause.</summary>
+        /// <summary>Sends OnApplicationPause to every active behaviour; saved preferences are written after it on pause.</summary>
         public static void Pause(bool paused)
         {
+            Broadcast("OnApplicationPause", paused);
             if (paused)
                 PlayerPrefs.Save();
-            Broadcast("OnApplicationPause", paused);
         }
 
         internal static void Quit()
@@ -387,9 +387,15 @@ namespace UnityEngine
                 GameLogCallback(condition, stackTrace, type);
         }
 
+        /// <summary>
+        /// Logs an exception with its trace; the reflection frames of a message call, which change
+        /// after its first calls, are left out, so one call gives one trace.
+        /// </summary>
         internal static void LogException(Exception ex)
         {
-            Log(ex.GetType().Name + ": " + ex.Message, ex.StackTrace ?? string.Empty, LogType.Exception);
+            string[] frames = (ex.StackTrace ?? string.Empty).Split('\n');
+            string trace = string.Join("\n", Array.FindAll(frames, f => !f.Contains(" System.Reflection.") && !f.Contains(" InvokeStub_")));
+            Log(ex.GetType().Name + ": " + ex.Message, trace, LogType.Exception);
         }
     }
 }
