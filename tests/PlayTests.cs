@@ -285,9 +285,9 @@ public class PlayTests
         Assert.Equal(Board.BOARD_STATE.PLAYING, TheBoard.BoardState);
 
         // A board dealt on the 35 faces of the alphabet stays whole on a set of 42, and so does its restart.
-        string options = "press SceneMain ButtonMenu|wait 1|press TheGameMenuBehaviour ButtonOptions|wait 1|press Tileset-";
-        Run((options + "alphabet ButtonSelect|wait 1|press SceneMain ButtonMenu|wait 1|press TheGameMenuBehaviour ButtonBoards|wait 1|press TheBoardGroupList ButtonGroup 1|wait 1|press TheBoardList ButtonBoard 4|wait 1").Split('|'));
-        Run((options + "flags ButtonSelect|wait 1").Split('|'));
+        Run("press SceneMain ButtonMenu", "wait 1", "press TheGameMenuBehaviour ButtonOptions", "wait 1", "press Tileset-alphabet ButtonSelect", "wait 1");
+        Run("press SceneMain ButtonMenu", "wait 1", "press TheGameMenuBehaviour ButtonBoards", "wait 1", "press TheBoardGroupList ButtonGroup 1", "wait 1", "press TheBoardList ButtonBoard 4", "wait 1");
+        Run("press SceneMain ButtonMenu", "wait 1", "press TheGameMenuBehaviour ButtonOptions", "wait 1", "press Tileset-flags ButtonSelect", "wait 1");
         Assert.All(Tiles().GroupBy(t => Board.MatchGroup(t.Kind, 42)), g => Assert.Equal(0, g.Count() % 2));
         Run("press SceneMain ButtonRestartBoard", "press TheMessageBoxBehaviour ButtonConfirm");
         Assert.All(Tiles().GroupBy(t => Board.MatchGroup(t.Kind, 42)), g => Assert.Equal(0, g.Count() % 2));
