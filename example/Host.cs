@@ -120,7 +120,7 @@ public static class Host
                 TouchScreenKeyboard keyboard = TouchScreenKeyboard.Opened;
                 if (keyboard == null || keyboard.done)
                     return "no keyboard is open";
-                keyboard.text = w[0] == "type" ? line.Trim().Substring(5) : string.Empty;
+                keyboard.text = w[0] == "type" ? line.Trim().Substring(4).TrimStart() : string.Empty;
                 keyboard.wasCanceled = (w[0] == "cancel");
                 keyboard.done = true;
                 break;

@@ -118,6 +118,17 @@ public class OnlineTests
         Assert.Equal("ScBackground-10", Main.SpriteBackground.spriteName);
         Assert.True(downloaded.IsAssetBundleCached());
 
+        // A board in progress comes back at the next start, under the downloaded background, and
+        // plays on.
+        Run("press TheStartupBehaviour ButtonPlay");
+        PlayPairs(1);
+        Restart(Mobile(served, "--network", "carrier"));
+        Assert.Equal("ScBackground-10", Main.SpriteBackground.spriteName);
+        PlayPairs(1);
+        Assert.Equal(2, Main.TheBoard.UndoList.Count);
+        options = Main.TheOptionsBehaviour;
+        downloaded = options.FindBackgroundItem("ScBackground-10");
+
         options.SelectedTileset(options.FindTilesetItem("animals"));
         Assert.Equal("progress", Main.ThePopupMessageBehaviour.SpriteIcon.spriteName);
         Run("wait 0.1");

@@ -269,7 +269,7 @@ public class ShellTests
         Assert.True(Main.TheOptionsBehaviour.GoPromoCode.activeSelf);
         Run("press TheOptionsBehaviour ButtonPromoCode", "cancel");
         Assert.False(Main.TheMessageBoxBehaviour.IsActive);
-        Run("press TheOptionsBehaviour ButtonPromoCode", "type autumn");
+        Run("press TheOptionsBehaviour ButtonPromoCode", "type");
         Assert.Equal("Code invalid. Please check it.", Main.TheMessageBoxBehaviour.LabelText.text);
         Run("press TheMessageBoxBehaviour ButtonConfirm", "press TheOptionsBehaviour ButtonPromoCode", "type Enter code: spring24");
         Assert.True(Globals.TheOptions.KulKar);
