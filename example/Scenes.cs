@@ -84,7 +84,7 @@ public static class Scenes
 
         Fill(sceneMain);
         sceneMain.SpriteBlackBackground.gameObject.SetActive(false);
-        sceneMain.SpriteBackground.SetSprite(Resources.Load("backgrounds/" + BACKGROUNDS[0] + " Data/" + BACKGROUNDS[0], typeof(tk2dSpriteCollectionData)) as tk2dSpriteCollectionData, BACKGROUNDS[0]);
+        sceneMain.LoadBackgroundFromResource(BACKGROUNDS[0]);
         sceneMain.GoButtonPuzzleMenu.SetActive(false);
         sceneMain.TextBehaviourUpsellBanner.Key = "upsell";
         sceneMain.TextBehaviourUpsellBanner.transform.parent = sceneMain.TransformPanelUpsell;
