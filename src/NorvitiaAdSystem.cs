@@ -240,10 +240,11 @@ public class NorvitiaAdSystem
 
     public void ShowFullscreenAdAdmob()
     {
-        // An uninitialized AdMob counts as a failure and passes to the next network.
+        // An uninitialized AdMob counts as a failure and passes to the next network, after
+        // "random" when this network was a random pick.
         if (!AdMobAndroid.isInitialized)
         {
-            this.CallNextAdSystem(NorvitiaAdSystem.AD_SYSTEM_ADMOB);
+            this.CallNextAdSystem(this.lastAdSystem == NorvitiaAdSystem.AD_SYSTEM_RANDOM ? NorvitiaAdSystem.AD_SYSTEM_RANDOM : NorvitiaAdSystem.AD_SYSTEM_ADMOB);
 
             return;
         }

@@ -3,7 +3,7 @@ using Prime31;
 
 /// <summary>
 /// Bridges AdMob plugin events to NorvitiaAdSystem. CanShowInterstitial marks that the next loaded
-/// ad may be shown, and it is cleared after every show or failure.
+/// ad may be shown, and it is cleared after every load, show or failure.
 /// </summary>
 public class NorvitiaAdmobEvents : MonoBehaviour
 {
@@ -59,6 +59,7 @@ public class NorvitiaAdmobEvents : MonoBehaviour
             else
                 Globals.TheAdSystem.AfterFullscreenAd();
         }
+        NorvitiaAdmobEvents.CanShowInterstitial = false;
         NorvitiaAdSystem.timeRequestedInterstitial = 0;
     }
 

@@ -45,6 +45,7 @@ public class NorvitiaApplovinEvents : MonoBehaviour
                 else
                     Globals.TheAdSystem.AfterFullscreenAd();
             }
+            NorvitiaApplovinEvents.CanShowInterstitial = false;
             NorvitiaAdSystem.timeRequestedInterstitial = 0;
 		}
 		

@@ -3,7 +3,7 @@ using Prime31;
 
 /// <summary>
 /// Bridges Chartboost events to NorvitiaAdSystem. CanShowInterstitial marks that the next cached ad
-/// may be shown, and it is cleared after every show or failure.
+/// may be shown, and it is cleared after every cache, show or failure.
 /// </summary>
 public class NorvitiaChartboostEvents : MonoBehaviour
 {
@@ -55,6 +55,7 @@ public class NorvitiaChartboostEvents : MonoBehaviour
             else
                 Globals.TheAdSystem.AfterFullscreenAd();
         }
+        NorvitiaChartboostEvents.CanShowInterstitial = false;
         NorvitiaAdSystem.timeRequestedInterstitial = 0;
     }
 

@@ -55,6 +55,7 @@ public class NorvitiaDownloadTexture : MonoBehaviour
                 Globals.Log("Error downloading image: " + url + ". Message: " + www.error);
             }
 
+            www.Dispose();
             yield break;
         }
         // Reached only on success. The texture is kept for the sprite.

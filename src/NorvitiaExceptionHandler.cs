@@ -113,5 +113,6 @@ public class NorvitiaExceptionHandler : MonoBehaviour
         {
             result = "Logged! " + www.text;
         }
+        www.Dispose();
     }
 }

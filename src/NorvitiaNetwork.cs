@@ -60,8 +60,8 @@ public class NorvitiaNetwork : MonoBehaviour
             Globals.TheOptions.RateAskCount++;
             if (Globals.TheOptions.RateAskCount >= ASKRATE_COUNT && OnlineOptions.showrating >= 1 && showMessage)
             {
-                StopAllCoroutines();
-                StartCoroutine(ThreadShowMessageBox());
+                StopCoroutine("ThreadShowMessageBox");
+                StartCoroutine("ThreadShowMessageBox");
             }
         }
     }

@@ -413,9 +413,6 @@ public class OptionsBehaviour : NorvitiaPanel
 					// download of the right background.
 					AskBackgroundItem = background;
 					
-					// The downloading flag is set before the question is answered, so it stays set
-					// even if the player says no.
-					SceneMain.Instance.IsDownloadingAssetBundleBackground = true;
 					SceneMain.Instance.TheMessageBoxBehaviour.Show(MessageBoxBehaviour.MSGBOX_TYPE.YES_NO,
 																	Globals.TextManager.GetText("background ask download"),
 																	Globals.TextManager.GetText("Yes"), Globals.TextManager.GetText("No"), string.Empty,
@@ -445,6 +442,7 @@ public class OptionsBehaviour : NorvitiaPanel
 	{
 		if (result == MessageBoxBehaviour.MSGBOX_RESULT.CONFIRM)
 		{
+			SceneMain.Instance.IsDownloadingAssetBundleBackground = true;
 			SceneMain.Instance.ThePopupMessageBehaviour.Show(Globals.TextManager.GetText("background downloading"), "progress", true, true);
 			
 			StartDownloadingAssetBundleBackground( AskBackgroundItem );

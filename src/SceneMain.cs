@@ -705,12 +705,13 @@ public class SceneMain : MonoBehaviour
         if (LoadingAssetBundleBackgroundItem != null && LoadingAssetBundleBackground != null)
         {
             TheBackground = LoadingAssetBundleBackgroundItem.Background;
+            GameObject instantiatedAsset = null;
             try
             {
                 // The component is read from the bundle's main asset. The instance is destroyed
                 // right after loading.
                 GameObject mainAsset = LoadingAssetBundleBackground.assetBundle.mainAsset as GameObject;
-                GameObject instantiatedAsset = GameObject.Instantiate(mainAsset) as GameObject;
+                instantiatedAsset = GameObject.Instantiate(mainAsset) as GameObject;
                 tk2dSpriteCollectionData SpriteCollectionData = mainAsset.GetComponent<tk2dSpriteCollectionData>();
                 if (SpriteCollectionData != null)
                 {
@@ -722,10 +723,12 @@ public class SceneMain : MonoBehaviour
                 GameObject.Destroy(instantiatedAsset);
                 Resources.UnloadUnusedAssets();                    
             }
-            catch(System.Exception)
+            catch(System.Exception e)
             {
                 // On failure the current background is kept, but TheBackground already holds the
                 // new name.
+                Globals.Log("Error loading background: " + e.Message);
+                GameObject.Destroy(instantiatedAsset);
                 UnloadAssetBundleBackground();
             }
         }

@@ -78,6 +78,7 @@ public class TweenSequence
 				break;
 				
 			case TweenItem.TWEENITEM_TYPE.WAIT:
+				currentTween = Go.to(target, currentTweenItem.duration, new GoTweenConfig().onComplete(TweenComplete));
 				break;
 			}
 		}

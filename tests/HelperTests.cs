@@ -119,6 +119,9 @@ public class HelperTests
         jump.tweenItemType = TweenItem.TWEENITEM_TYPE.LOCALPOSITION;
         jump.positionTarget = new Vector3(0, 7, 0);
         sequence.AddCustom(jump);
+        TweenItem wait = new TweenItem(0.3f, null);
+        wait.tweenItemType = TweenItem.TWEENITEM_TYPE.WAIT;
+        sequence.AddCustom(wait);
 
         sequence.Play();
         Engine.Run(0.1f);
@@ -126,6 +129,8 @@ public class HelperTests
         Assert.Equal(0, completed);
         Engine.Run(0.2f);
         Assert.True(target.localPosition == new Vector3(0, 7, 0));
+        Assert.Equal(0, completed);
+        Engine.Run(0.3f);
         Assert.Equal(1, completed);
     }
 

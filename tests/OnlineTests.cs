@@ -191,6 +191,19 @@ public class OnlineTests
         Run("wait 3");
         Assert.False(NorvitiaChartboostEvents.ShowingInterstitial);
         Assert.True(Globals.TheAdSystem.createdBannerAd);
+
+        // iOS never initializes AdMob; with "admob,random" the random draw of admob ends the chain.
+        string feed = Path.Combine(served, "feed", "mahjongsolitairetitan", "ios_feed.txt");
+        File.WriteAllText(feed, File.ReadAllText(feed).Replace("interstitialsetup2=admob,chartboost,applovin", "interstitialsetup2=admob,random"));
+        Restart("--platform", "iOS", "--serve", served);
+        Run("wait 4", "pause");
+        Globals.TheAdSystem.lastSessionTime = DateTime.Now.AddMinutes(-6);
+        Globals.TheOptions.LastShownFullscreenAd -= 10;
+        Logs.Clear();
+        Run("resume", "wait 1");
+        Assert.Equal("admob,random", OnlineOptions.interstitialsetup2);
+        Assert.Equal(NorvitiaAdSystem.AD_SYSTEM_RANDOM, Globals.TheAdSystem.lastAdSystem);
+        Assert.False(Logged("interstitial shown"));
     }
 
     [Fact]
