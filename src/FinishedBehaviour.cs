@@ -107,7 +107,7 @@ public class FinishedBehaviour : MonoBehaviour
 		if ( Globals.TheAdSystem.showFinishedLevelAd == true )
 		{
 			Globals.TheAdSystem.showFinishedLevelAd = false;
-			Globals.TheAdSystem.ShowFullscreenAd("LevelComplete", false);
+			Globals.TheAdSystem.ShowFullscreenAd(NorvitiaAdSystem.AD_INTERSTITIAL_FINISHEDPUZZLE, false);
 		}
 	}
 }

@@ -815,7 +815,7 @@ public class OptionsBehaviour : NorvitiaPanel
 			SceneMain.Instance.MakeScreenBlack();
 			// The background is reset to a built-in name before quitting, so the next start does
 			// not depend on a bundle.
-			Globals.TheOptions.Background = "ScBackground-01";
+			Globals.TheOptions.Background = Globals.OPTION_DEFAULT_BACKGROUND;
 			Invoke("WaitAndQuit", 0.1f);
 		}
 	}

@@ -211,7 +211,7 @@ public class SceneMain : MonoBehaviour
                 {
                     if (OnlineOptions.showad2 == 1)
                     {
-                        Globals.TheAdSystem.ShowFullscreenAd("Pause", false);
+                        Globals.TheAdSystem.ShowFullscreenAd(NorvitiaAdSystem.AD_INTERSTITIAL_RESUME, false);
                     }
                     
                     // On mobile, didShowAd is set even when the ad option is off. The black
@@ -312,24 +312,24 @@ public class SceneMain : MonoBehaviour
 
         // The message is flagged for LateStart only if there is an update, this is not the first
         // launch, and it has not yet been marked; ShownUpdateMessage ends up marked on every path.
-        if (Globals.HasUpdateMessage() && Globals.TheOptions.FirstLaunch == false && Globals.TheOptions.ShownUpdateMessage != "l")
+        if (Globals.HasUpdateMessage() && Globals.TheOptions.FirstLaunch == false && Globals.TheOptions.ShownUpdateMessage != Globals.UPDATE_VERSION)
         {
             // Shown only if boards are not limited or KjoptEnPakke is true; otherwise the message
             // is just marked as shown.
             if (Globals.HasLimitedStandardBoards() == false || Instance.TheUpgradeBehaviour.KjoptEnPakke() == true)
             {
-                Globals.TheOptions.ShownUpdateMessage = "l";
+                Globals.TheOptions.ShownUpdateMessage = Globals.UPDATE_VERSION;
 
                 showUpdateMessage = true;
             }
             else
             {
-                Globals.TheOptions.ShownUpdateMessage = "l";
+                Globals.TheOptions.ShownUpdateMessage = Globals.UPDATE_VERSION;
             }
         }
         else
         {
-            Globals.TheOptions.ShownUpdateMessage = "l";
+            Globals.TheOptions.ShownUpdateMessage = Globals.UPDATE_VERSION;
         }
 
         if (Globals.TheOptions.FirstLaunch)
@@ -453,8 +453,8 @@ public class SceneMain : MonoBehaviour
         if (showUpdateMessage)
         {
             showUpdateMessage = false;
-            // Both branches of the condition give the same text.
-            TheMessageBoxBehaviour.Show(MessageBoxBehaviour.MSGBOX_TYPE.OK, (Instance.TheUpgradeBehaviour.KjoptEnPakke() == true ? "^cFF0FNew in this version:^cFFFF\n\n- 50 new free boards!\n\nEnjoy!" : "^cFF0FNew in this version:^cFFFF\n\n- 50 new free boards!\n\nEnjoy!"), Globals.TextManager.GetText("OK", string.Empty), string.Empty, string.Empty);
+            // Both messages hold the same text.
+            TheMessageBoxBehaviour.Show(MessageBoxBehaviour.MSGBOX_TYPE.OK, (Instance.TheUpgradeBehaviour.KjoptEnPakke() == true ? Globals.UPDATE_MESSAGE : Globals.UPDATE_MESSAGE_FREE), Globals.TextManager.GetText("OK", string.Empty), string.Empty, string.Empty);
         }
     }
 
@@ -489,7 +489,7 @@ public class SceneMain : MonoBehaviour
         // place.
         if (IsDownloadingAssetBundleBackground == true)
         {
-            LoadBackground("ScBackground-01");
+            LoadBackground(Globals.OPTION_DEFAULT_BACKGROUND);
         }
     }
     
@@ -772,7 +772,7 @@ public class SceneMain : MonoBehaviour
     {
         bool isPcBuild = Globals.IsPcBuild();
         // The "4x" platform uses smaller tile metrics throughout.
-        bool is4xQuality = tk2dSystem.CurrentPlatform == "4x";
+        bool is4xQuality = tk2dSystem.CurrentPlatform == Globals.TK2DSYSTEM_4X;
 
         TheTileset = new Tileset();
         // The ID is lower-cased before the switch. An unknown ID keeps the defaults of a new
@@ -1023,9 +1023,9 @@ public class SceneMain : MonoBehaviour
                 {
                     UnloadAssetBundleTileset();
                     NorvitiaExceptionHandler.Instance.CrashLog("Error Tileset 3 '" + tileset.Tileset + "': " + ex.Message, ex.StackTrace, string.Empty);
-                    // On a bad bundle, the choice falls back to "classic6" and is reloaded through
-                    // the string overload, which returns from here.
-                    Globals.TheOptions.Tileset = "classic6";
+                    // On a bad bundle, the choice falls back to the default tileset and is reloaded
+                    // through the string overload, which returns from here.
+                    Globals.TheOptions.Tileset = Globals.OPTION_DEFAULT_TILESET;
                     LoadTileset(Globals.TheOptions.Tileset);
                     return;
                 }
