@@ -483,7 +483,7 @@ public static class Globals
     {
         // Height as a percentage of width, truncated. A 4:3 landscape screen gives exactly 75, so
         // other ratios that also truncate to 75 count as 4:3 too.
-        int height = (int)((float)Screen.height / (float)Screen.width * 100f);
+        int height = (int)((float)Screen.height / Screen.width * 100f);
         int aspectRatioTreshold = 75;
 
         return (SceneMain.Instance.tk2dCameraGame.resolutionOverride[0].autoScaleMode == tk2dCameraResolutionOverride.AutoScaleMode.FitHeight && height == aspectRatioTreshold);

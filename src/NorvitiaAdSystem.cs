@@ -40,8 +40,6 @@ public class NorvitiaAdSystem
     public string lastAdLocation = "None";
     public string lastAdSystem;
 
-    private static Dictionary<string, int> bk;
-
     public void Init()
     {
         this.CreateBannerAd();

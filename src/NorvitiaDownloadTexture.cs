@@ -22,10 +22,10 @@ public class NorvitiaDownloadTexture : MonoBehaviour
 	
     public void DownloadTexture()
     {
-        StartCoroutine(DownloadTexture2(1));
+        StartCoroutine(ThreadDownloadTexture(1));
     }
 
-    IEnumerator DownloadTexture2(int retryCounter)
+    IEnumerator ThreadDownloadTexture(int retryCounter)
     {
         _isDone = false;
         WWW www = new WWW(url.Trim());
@@ -47,8 +47,7 @@ public class NorvitiaDownloadTexture : MonoBehaviour
             {
                 Globals.Log("Retrying image download");
                 yield return new WaitForSeconds(0.2F);
-				retryCounter=retryCounter+1;
-                StartCoroutine(DownloadTexture2(retryCounter));
+                StartCoroutine(ThreadDownloadTexture(retryCounter + 1));
             }
             else
             {

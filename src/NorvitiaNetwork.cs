@@ -114,7 +114,6 @@ public class NorvitiaNetwork : MonoBehaviour
 
     private string GetUrlCheckFeed()
     {
-        string full_url = string.Empty;
         string platform = string.Empty;
 
         switch (NorvitiaPlatform.platformType)
@@ -143,13 +142,11 @@ public class NorvitiaNetwork : MonoBehaviour
             default:
                 break;
         }
-        full_url = GetFeedUrlPrefix() + platform + (SceneMain.Instance.TheUpgradeBehaviour.KjoptEnPakke() ? "full_" : string.Empty) + "feed.txt";
-        return full_url;
+        return GetFeedUrlPrefix() + platform + (SceneMain.Instance.TheUpgradeBehaviour.KjoptEnPakke() ? "full_" : string.Empty) + "feed.txt";
     }
 
     private string GetUrlCheckCode()
     {
-        string full_url = string.Empty;
         string platform = string.Empty;
 
         switch (NorvitiaPlatform.platformType)
@@ -178,8 +175,7 @@ public class NorvitiaNetwork : MonoBehaviour
             default:
                 break;
         }
-        full_url = GetFeedUrlPrefix() + platform + (SceneMain.Instance.TheUpgradeBehaviour.KjoptEnPakke() ? "full_" : string.Empty) + "code.txt";
-        return full_url;
+        return GetFeedUrlPrefix() + platform + (SceneMain.Instance.TheUpgradeBehaviour.KjoptEnPakke() ? "full_" : string.Empty) + "code.txt";
     }
 
     public void CheckFeed()

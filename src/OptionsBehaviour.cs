@@ -197,7 +197,7 @@ public class OptionsBehaviour : NorvitiaPanel
 		ScrollableArea.VisibleAreaLength = SceneMain.Instance.tk2dCameraGame.ScreenExtents.height;
 		// The wheel step is a fraction of the content length, so one wheel notch scrolls about 25
 		// units whatever the item count; with 832 it is 25/832, about 0.03.
-		Scrollbar.WITHOUT_SCROLLBAR_FIXED_SCROLL_WHEEL_PERCENT = (25) / ScrollableArea.ContentLength;
+		Scrollbar.WITHOUT_SCROLLBAR_FIXED_SCROLL_WHEEL_PERCENT = 25 / ScrollableArea.ContentLength;
 		Scrollbar.Value = 0;
 	}
 	public override void OnShowFinished( )

@@ -1258,11 +1258,10 @@ public class SceneMain : MonoBehaviour
 
     public void AnalyticsLogEvent(string name, string parameter)
     {
-        string eventName = name;
         Dictionary<string, object> eventParameters = new Dictionary<string, object>();
         // Every event carries a single value under the key "Parameter".
         eventParameters.Add("Parameter", parameter);
-        UnityAnalyticsLogEventWithParameters(eventName, eventParameters);
+        UnityAnalyticsLogEventWithParameters(name, eventParameters);
     }
 
     public void UnityAnalyticsLogEventWithParameters(string eventName, Dictionary<string, object> eventParameters)
@@ -1420,7 +1419,7 @@ public class SceneMain : MonoBehaviour
             else if(CurrentMainPanel != null)
             {
                 // Kan ikke avslutte oppgradering ved bruk ekstra knapper (back)
-                if (TheUpgradeBehaviour.IsActive == true && TheUpgradeBehaviour.IsActive == true && TheUpgradeBehaviour.isExiting == true && TheUpgradeBehaviour.isNag == true)
+                if (TheUpgradeBehaviour.IsActive == true && TheUpgradeBehaviour.isExiting == true && TheUpgradeBehaviour.isNag == true)
                 {
                     // Ignore it
                 }
