@@ -3,7 +3,7 @@ using Norvitia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 38-42: the helpers a caller uses.</summary>
+/// <summary>The helpers a caller uses.</summary>
 public class HelperTests
 {
     public HelperTests()

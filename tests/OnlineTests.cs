@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-/// <summary>Jobs 28-37: the feed, house ads, code file, crash reports, downloads, ads, reminders,
+/// <summary>The feed, house ads, code file, crash reports, downloads, ads, reminders,
 /// rating and analytics, through the server stand-in.</summary>
 public class OnlineTests
 {

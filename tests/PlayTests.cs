@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-/// <summary>Jobs 16-27: choosing and playing a board, and the rules of play.</summary>
+/// <summary>Choosing and playing a board, and the rules of play.</summary>
 public class PlayTests
 {
     private static Board TheBoard

@@ -3,7 +3,7 @@ using Norvitia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: ad network order, online options and texts.</summary>
+/// <summary>The rules play and ads rest on: ad network order, online options and texts.</summary>
 public class RuleTests
 {
     public RuleTests()

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-/// <summary>Jobs 1-15: the start, the menus, dialogs and options, and the saved state.</summary>
+/// <summary>The start, the menus, dialogs and options, and the saved state.</summary>
 public class ShellTests
 {
     [Fact]
